@@ -56,15 +56,17 @@ namespace BrainDump
 		#endregion
 		
 		/// <summary>
-		/// Unlike Apply, OK leaves mainForm.showNodeCount unchanged. Only the tree and the stored
-		/// setting follow the box.
+		/// Like Apply, OK sets mainForm.showNodeCount, the tree and the stored setting from the box,
+		/// then closes.
 		/// </summary>
 		void BtnOKClick(object sender, System.EventArgs e)
 		{
 			if (nodeCounts.Checked) {
+				mainForm.showNodeCount = true;
 				mainForm.LoadBrainDumpToTree(true);
 				mainForm.SetConfigEntry("ShowNodeCounts","true");
 			} else {
+				mainForm.showNodeCount = false;
 				mainForm.LoadBrainDumpToTree(false);
 				mainForm.SetConfigEntry("ShowNodeCounts","false");
 			}

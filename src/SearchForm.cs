@@ -119,9 +119,7 @@ namespace BrainDump
 		
 		void BtnSearchClick(object sender, System.EventArgs e)
 		{
-			// Only the typed text is passed; the field choice and the Match All/Any choice do not
-			// reach the main form.
-			mainForm.LoadResultsToTree(txtSearchTerms.Text);
+			mainForm.LoadResultsToTree(txtSearchTerms.Text, searchType.SelectedIndex == 1, radioAll.Checked);
 		}
 		
 		void BtnClearSearchClick(object sender, System.EventArgs e)
