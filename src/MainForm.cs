@@ -226,9 +226,17 @@ namespace BrainDump
 		private void ClearTree()
 		{
 			this.treeView.Nodes.Clear();
+			this.FillBoxes("", "");
+		}
+		
+		/// <summary>
+		/// Shows text in the caption and notes boxes without it counting as a change.
+		/// </summary>
+		private void FillBoxes(string caption, string notes)
+		{
 			this.fillingBoxes = true;
-			this.txtCaption.Text = "";
-			this.txtNotes.Text = "";
+			this.txtCaption.Text = caption;
+			this.txtNotes.Text = notes;
 			this.fillingBoxes = false;
 		}
 		
@@ -391,10 +399,7 @@ namespace BrainDump
 		void TreeViewAfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
 			BrainDumpEntry entry = (BrainDumpEntry)e.Node.Tag;
-			this.fillingBoxes = true;
-			this.txtCaption.Text = entry.Caption;
-			this.txtNotes.Text = entry.Notes.Value;
-			this.fillingBoxes = false;
+			this.FillBoxes(entry.Caption, entry.Notes.Value);
 		}
 		
 		void TreeViewAfterExpand(object sender, System.Windows.Forms.TreeViewEventArgs e)
