@@ -90,7 +90,7 @@ namespace BrainDump
 
 		public BrainDumpEntry() 
 		{
-			this._notes = new CDATA();
+			this._notes = new CDATA("");
 			// Goes through the property rather than the field so that the new collection's Parent
 			// is this entry.
 			this.Children = new BrainDumpEntryCollection();

@@ -143,6 +143,12 @@ namespace BrainDump.Tests
 			Assert.IsTrue(tree.Nodes[0].IsExpanded);
 			Assert.AreEqual("<b>a & b</b>", work.Children[0].Notes.Value);
 			Assert.AreSame(work.Children, work.Children[0].ParentCollection);
+
+			// An entry without notes in the file saves with empty notes.
+			Assert.IsTrue(form.OpenBrainDump(TempFile("<BrainDump><Entries><BrainDumpEntry><Caption>Old</Caption></BrainDumpEntry></Entries></BrainDump>")));
+			form.SaveBrainDump(path);
+			Assert.IsTrue(form.OpenBrainDump(path));
+			Assert.AreEqual("", ((BrainDumpEntry)tree.Nodes[0].Tag).Notes.Value);
 			form.Close();
 		}
 
