@@ -242,12 +242,10 @@ namespace BrainDump
 		public class BrainDumpEntryEnumerator : System.Collections.IEnumerator
 		{
 			private System.Collections.IEnumerator baseEnumerator;
-			private System.Collections.IEnumerable temp;
 			
 			public BrainDumpEntryEnumerator(BrainDumpEntryCollection mappings)
 			{
-				this.temp = ((System.Collections.IEnumerable)(mappings));
-				this.baseEnumerator = temp.GetEnumerator();
+				this.baseEnumerator = ((System.Collections.IEnumerable)(mappings)).GetEnumerator();
 			}
 			
 			public BrainDumpEntry Current
